@@ -66,7 +66,7 @@ public class MainCamera : MonoBehaviour
                 }
                 
                 comm.score+=score;
-                comm.delWord+=xs;
+                comm.delWord++;
                 scoreobj.GetComponent<TextMesh>().text = "+"+score.ToString();
                 scoreobj.transform.position = poppop.transform.position;
                 Instantiate(scoreobj, poppop.transform.position, Quaternion.identity, mcavas.transform);

@@ -115,6 +115,7 @@ public class GameTests
         activity.hear("Zebra");
         // The first match scores the word's length, the second half of it.
         Assert.Equal(100, comm.score);
+        Assert.Equal(2, comm.delWord);
         Assert.Equal(new[] { "Zebra", "+5", "+2" }, Toasts());
         var zebras = Bubbles().Where(b => b.name == "zebra(Clone)").ToArray();
         Assert.Equal(2, zebras.Length);
