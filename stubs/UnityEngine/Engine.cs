@@ -125,11 +125,14 @@ namespace UnityEngine
             get => m_Parent;
             set
             {
-                (m_Parent == null ? Engine.roots : m_Parent.children).Remove(this);
+                siblings.Remove(this);
                 m_Parent = value;
-                (value == null ? Engine.roots : value.children).Add(this);
+                siblings.Add(this);
             }
         }
+
+        // The list that holds this transform: its parent's children, or the scene's roots.
+        internal List<Transform> siblings => m_Parent == null ? Engine.roots : m_Parent.children;
 
         public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
@@ -211,8 +214,7 @@ namespace UnityEngine
                 foreach (var d in doomed.Where(d => d.Item2 <= Time.time).ToList())
                 {
                     doomed.Remove(d);
-                    var t = d.Item1.transform;
-                    (t.parent == null ? roots : t.parent.children).Remove(t);
+                    d.Item1.transform.siblings.Remove(d.Item1.transform);
                 }
                 foreach (var g in Active<UI.Graphic>().Where(g => g.dirty))
                     g.Rebuild();
