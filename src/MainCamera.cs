@@ -50,9 +50,10 @@ public class MainCamera : MonoBehaviour
             string popText = child.gameObject.name.ToLower();
             // Instantiate appends "(Clone)", 7 characters, to each bubble name. A 22-character
             // name needs speech longer than (22-7)/3 = 5 characters, so short fragments don't pop
-            // long words.
+            // long words. A bubble already popped stays red until removed and doesn't match again.
             if (popText.Replace(" ",string.Empty).Replace("\n",string.Empty).Contains(speech.Replace(" ",string.Empty).ToLower()) 
                 && speech.Length > (popText.Length - 7) / 3 
+                && child.GetComponent<DrawCircle>().color != new Color(1f, 0, 0, 0.23529412f)
             ){
                 xs++;
                 GameObject poppop = child.gameObject;

@@ -8,8 +8,8 @@ public class popLaunch : MonoBehaviour
     void Start()
     {
         firePop();
-        // Spawns one bubble now, then one every 3 s until this object is destroyed.
-        InvokeRepeating("firePop", 0f, 3f);
+        // Spawns one bubble every 3 s after the one above, until this object is destroyed.
+        InvokeRepeating("firePop", 3f, 3f);
     }
 
     void firePop(){

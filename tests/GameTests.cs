@@ -73,9 +73,9 @@ public class GameTests
     public void TheLauncherDropsABubbleOfAPageWordEveryThreeSeconds()
     {
         Engine.Run(0.1f);
-        Assert.Equal(2, Bubbles().Length);
+        Assert.Single(Bubbles());
         Engine.Run(3);
-        Assert.Equal(3, Bubbles().Length);
+        Assert.Equal(2, Bubbles().Length);
         foreach (var bubble in Bubbles())
         {
             var word = bubble.GetComponentInChildren<Text>();
@@ -87,7 +87,7 @@ public class GameTests
         }
         comm.popTextS = null;
         Engine.Run(3);
-        Assert.Equal(3, Bubbles().Length);
+        Assert.Equal(2, Bubbles().Length);
     }
 
     [Fact]
@@ -128,7 +128,7 @@ public class GameTests
     }
 
     [Fact]
-    public void AShortFragmentDoesNotPopALongWord()
+    public void ABubbleDoesNotPopForAShortFragmentOrTwice()
     {
         Engine.Run(0.1f);
         comm.popTextS = new[] { "congratulations" };
@@ -137,6 +137,10 @@ public class GameTests
         Assert.Equal(0, comm.score);
         activity.hear("ations");
         Assert.Equal(6, comm.score);
+        // Heard again while the popped bubble waits to be removed.
+        Engine.Run(1);
+        activity.hear("ations");
+        Assert.Equal((6, 1), (comm.score, comm.delWord));
     }
 
     [Fact]

@@ -280,6 +280,10 @@ namespace UnityEngine
         public static Color blue => new Color(0, 0, 1);
         public static Color green => new Color(0, 1, 0);
         public static Color white => new Color(1, 1, 1);
+        public static bool operator ==(Color x, Color y) => (x.r, x.g, x.b, x.a) == (y.r, y.g, y.b, y.a);
+        public static bool operator !=(Color x, Color y) => !(x == y);
+        public override bool Equals(object other) => other is Color c && c == this;
+        public override int GetHashCode() => (r, g, b, a).GetHashCode();
     }
 
     public struct Rect
