@@ -16,17 +16,17 @@ public class popLaunch : MonoBehaviour
         // Nothing spawns until MainCamera has loaded the page's words.
         if (comm.popTextS!=null){
             var index=UnityEngine.Random.Range(0,comm.popTextS.Length);
-            string popText = (comm.popTextS[index]).Replace("\n","\n");
+            string popText = comm.popTextS[index];
             this.pop.GetComponentInChildren<Text>().text = popText;
             // The word also becomes the prefab name, which MainCamera.speech matches against.
             this.pop.name = popText;
             var width = this.pop.GetComponentInChildren<Text>().preferredWidth;
             // Collider radius is half the rendered text width plus 9.9, so longer words get bigger
             // bubbles.
-            this.pop.GetComponent<CircleCollider2D>().radius = width / 2 + 99f / 10;
-            int coin = UnityEngine.Random.Range(-10, 10);
+            this.pop.GetComponent<CircleCollider2D>().radius = width / 2 + 9.9f;
+            int spawnX = UnityEngine.Random.Range(-10, 10);
             // Spawn x is a whole number from -10 to 9.
-            transform.position = new Vector3(coin ,transform.position.y);
+            transform.position = new Vector3(spawnX ,transform.position.y);
             Instantiate(this.pop, transform.position, Quaternion.identity,parentCanvas.transform);
         }
         
