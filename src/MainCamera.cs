@@ -41,7 +41,7 @@ public class MainCamera : MonoBehaviour
     /// Called with recognised text; every bubble whose name contains it is popped.
     /// </summary>
     public void speech(string speech){
-        int xs=0;
+        int popCount=0;
         int score=0;
         showToast(speech);
         GameObject go  = GameObject.Find("pops");
@@ -55,12 +55,12 @@ public class MainCamera : MonoBehaviour
                 && speech.Length > (popText.Length - 7) / 3 
                 && child.GetComponent<DrawCircle>().color != new Color(1f, 0, 0, 0.23529412f)
             ){
-                xs++;
-                GameObject poppop = child.gameObject;
-                poppop.GetComponent<DrawCircle>().color = new Color(1f, 0, 0, 0.23529412f);
+                popCount++;
+                GameObject popObject = child.gameObject;
+                popObject.GetComponent<DrawCircle>().color = new Color(1f, 0, 0, 0.23529412f);
                 // The first match in a call scores the full speech length and later ones half:
                 // "apple" gives 5, then 2 each.
-                if (xs>1){
+                if (popCount>1){
                     score = speech.Length / 2;
                 }else{
                     score = speech.Length;
@@ -69,8 +69,8 @@ public class MainCamera : MonoBehaviour
                 comm.score+=score;
                 comm.delWord++;
                 scoreobj.GetComponent<TextMesh>().text = "+"+score.ToString();
-                scoreobj.transform.position = poppop.transform.position;
-                Instantiate(scoreobj, poppop.transform.position, Quaternion.identity, mcavas.transform);
+                scoreobj.transform.position = popObject.transform.position;
+                Instantiate(scoreobj, popObject.transform.position, Quaternion.identity, mcavas.transform);
                 // The bubble stays 1.5 s, tinted red, before removal.
                 Destroy(child.gameObject,1.5f);
 
@@ -99,8 +99,7 @@ public class MainCamera : MonoBehaviour
         if (!pwinnerEnd.gameObject.activeSelf)
         {
             // Destroying the launcher stops its repeating spawns.
-            var gos = GameObject.Find("popLaunch");
-            Destroy(gos);
+            Destroy(GameObject.Find("popLaunch"));
             pwinnerEnd.gameObject.SetActive(true);
             comm.gameActive = false;
             

@@ -78,8 +78,7 @@ public class topTrigger : MonoBehaviour
     {
         if (!this.loserEnd.gameObject.activeSelf)
         {
-            var gos = GameObject.Find("popLaunch");
-            Destroy(gos);
+            Destroy(GameObject.Find("popLaunch"));
             this.loserEnd.gameObject.SetActive(true);
             comm.gameActive = false;
         }
