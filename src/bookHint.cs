@@ -51,8 +51,7 @@ public class bookHint : MonoBehaviour
                             // Fires at 20, 40, 60... seconds for as long as the score is still 0.
                             if (comm.useTime > 1 && comm.useTime % 20==0 && comm.score==0)
                             {
-                                var speech = overTime[Random.Range(0,overTime.Length)].ToString();
-                                showToast(speech);
+                                showToast(overTime[Random.Range(0,overTime.Length)]);
                             }
                         }
                     }
@@ -78,7 +77,7 @@ public class bookHint : MonoBehaviour
         {
             // The text is written on the prefab itself, so the spawned copy carries it.
             ptoast.GetComponent<TextMesh>().text = showText;
-            Instantiate(ptoast, new Vector3(0, 0, 0), Quaternion.identity, transform.parent.transform);
+            Instantiate(ptoast, new Vector3(0, 0, 0), Quaternion.identity, transform.parent);
         }
     }
 
