@@ -9,7 +9,7 @@ public class Toast : MonoBehaviour
 
     private Vector3 targetPosition;
 
-    private float destoryTime;
+    private float destroyTime;
 
     private GameObject mCamera;
 

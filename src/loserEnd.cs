@@ -111,10 +111,10 @@ public class loserEnd : MonoBehaviour
 		// Null bytes leave the icon as it is.
 		if(pbyte!=null)
 		{
-			int mWitchd=300;
+			int mWidth=300;
 			int mHeight=400;
 			//创建一个Texture2D对象
-			Texture2D tempTexture2D =new Texture2D(mWitchd,mHeight);
+			Texture2D tempTexture2D =new Texture2D(mWidth,mHeight);
 			// LoadImage resizes the texture to the image's own size, so the sprite rect uses the
 			// loaded width and height, not 300x400.
 			tempTexture2D.LoadImage(pbyte);
