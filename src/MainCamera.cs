@@ -89,7 +89,7 @@ public class MainCamera : MonoBehaviour
         {
             scoreobj.GetComponent<TextMesh>().text = showText;
             
-            Instantiate(scoreobj, new Vector3(0, 0, 0), Quaternion.identity, mcavas.transform);
+            Instantiate(scoreobj, Vector3.zero, Quaternion.identity, mcavas.transform);
         }
     }
 	

@@ -77,7 +77,7 @@ public class bookHint : MonoBehaviour
         {
             // The text is written on the prefab itself, so the spawned copy carries it.
             ptoast.GetComponent<TextMesh>().text = showText;
-            Instantiate(ptoast, new Vector3(0, 0, 0), Quaternion.identity, transform.parent);
+            Instantiate(ptoast, Vector3.zero, Quaternion.identity, transform.parent);
         }
     }
 

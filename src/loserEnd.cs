@@ -130,7 +130,7 @@ public class loserEnd : MonoBehaviour
         {
             ptoast.GetComponent<TextMesh>().text = showText;
             
-            Instantiate(ptoast, new Vector3(0, 0, 0), Quaternion.identity, transform.parent);
+            Instantiate(ptoast, Vector3.zero, Quaternion.identity, transform.parent);
         }
     }
 }
